@@ -1,4 +1,3 @@
-using BmobUnity;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
@@ -213,9 +212,9 @@ public class Ball : MonoBehaviour
             if (Application.platform == RuntimePlatform.IPhonePlayer && PlayerPrefs.GetInt("rate") == 0)
             {
                 // This concatenates the parts with no padding, so different dates can produce the
-                // same key. The key is only written and is never read here.
+                // same key. The key marks the day the prompt was shown, so it shows once a day.
                 var dateString = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString();
-                if (PlayerPrefs.GetInt("day") == 0)
+                if (PlayerPrefs.GetInt(dateString) == 0)
                 {
                     // The prompt is shown once per level that is a multiple of 6, or at any level
                     // once gameTime passes 900. The "rate_<level>" key stops it from repeating on
@@ -310,9 +309,7 @@ public class Ball : MonoBehaviour
         }
         #endregion
         transform.Translate(Vector3.up * speed * Time.deltaTime, Space.World);
-        // This adds faceOffset on top of the assignment at the start of Update, so the face ends
-        // up displaced by twice the offset from the ball.
-        face.position += faceOffset;
+        face.position = transform.position + faceOffset;
         //开关变大
         if (scale)
         {

@@ -73,14 +73,22 @@ public class CrystalInventory : MonoBehaviour
 
     private void OnBuyClick()
     {
+        //交给应用商店支付，付款后才发放
+        Store.Buy(count, price, paid =>
+        {
+            if (paid)
+            {
+                GetReward();
+            }
+        });
     }
 
     public void GetReward()
     {
-        // Crystal packs add count to the saved total; the ad-free row only sets its flag.
+        // Crystal packs add count through Controller, which saves it; the ad-free row only sets its flag.
         if(!avoidAds)
         {
-            PlayerPrefs.SetInt("crystal", PlayerPrefs.GetInt("crystal") + count);
+            Controller._instance.crystal += count;
         }
         else
         {

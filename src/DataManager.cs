@@ -158,9 +158,6 @@ public class DataManager : MonoBehaviour
 
         if (_callBack == null) _callBack = new SurvivaDataCallBack();
         _callBack.dataErrorType = DataErrorType.Right;
-        // Error codes in this method go to this local object, not to _callBack, so the caller's
-        // dataErrorType stays Right on every failure path.
-        SurvivaDataCallBack dataCallBack = new SurvivaDataCallBack();
         string tableName = "Survival";
         BmobQuery bmobQuery = new BmobQuery();
         bmobQuery.WhereEqualTo("ID", _userID);
@@ -172,14 +169,14 @@ public class DataManager : MonoBehaviour
             if (exception != null)
             {//获取对象时出现错误
                 print("查询失败, 失败原因为： " + exception.Message);
-                dataCallBack.dataErrorType = DataErrorType.FindError;
+                _callBack.dataErrorType = DataErrorType.FindError;
                 return;
             }
             tmp = resp.results;
             if (tmp.Count > 1)
             {
                 print("更新失败, 失败原因为：" + "查找到多个用户");
-                dataCallBack.dataErrorType = DataErrorType.FindMultipleData;
+                _callBack.dataErrorType = DataErrorType.FindMultipleData;
                 return;
             }
 
@@ -194,7 +191,7 @@ public class DataManager : MonoBehaviour
                 if (tmp[0].theHighestScore.Get() >= _theHighestScore)
                 {
                     print("更新失败, 失败原因为： " + "历史最高分大于当前分数");
-                    dataCallBack.dataErrorType = DataErrorType.UpdateDataError;
+                    _callBack.dataErrorType = DataErrorType.UpdateDataError;
                     _callBack.ShowSelfEvent();
                     return;
                 }
@@ -206,7 +203,7 @@ public class DataManager : MonoBehaviour
                     if (exceptionUpdate != null)
                     {//获取对象时出现错误
                         print("更新失败, 失败原因为： " + exceptionUpdate.Message);
-                        dataCallBack.dataErrorType = DataErrorType.UpdateError;
+                        _callBack.dataErrorType = DataErrorType.UpdateError;
 
                     }
                     else
@@ -224,7 +221,7 @@ public class DataManager : MonoBehaviour
                     if (exceptionCreate != null)
                     {
                         print("保存失败, 失败原因为： " + exceptionCreate.Message);
-                        dataCallBack.dataErrorType = DataErrorType.RegisterError;
+                        _callBack.dataErrorType = DataErrorType.RegisterError;
 
                     }
                     else

@@ -26,11 +26,12 @@ public class GetGift : MonoBehaviour
         //是否显示东西个数
         Text countText = transform.Find("desText").GetComponent<Text>();
 
-        getBtn = transform.Find("getBtn").GetComponent<Button>();
+        if (getBtn == null)
+        {
+            getBtn = transform.Find("getBtn").GetComponent<Button>();
+            getBtn.onClick.AddListener(OnGetClick);
+        }
         getBtnText = getBtn.transform.Find("Text").GetComponent<Text>();
-        // A listener is added on every GiftInfo call, so calling it twice on one slot grants the
-        // gift twice per click.
-        getBtn.onClick.AddListener(OnGetClick);
 
         this.count = count;
 

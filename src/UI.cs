@@ -61,7 +61,7 @@ public class UI : MonoBehaviour {
     }
 
     private void Start () {
-        if (Controller._instance.mode == Controller.Mode.DoubleDart){
+        if (Controller._instance.mode == Controller.Mode.Level){
             ShowCurLevel();
             curBestScore = PlayerPrefs.GetInt("bestScore");
             // Help images exist only for levels 1 to 5 and appear once per level. The flag is
@@ -106,7 +106,7 @@ public class UI : MonoBehaviour {
         // every time it is raised.
         if (score > curBestScore){
             curBestScore = score;
-            PlayerPrefs.SetInt(Controller._instance.mode == Controller.Mode.DoubleDart ? "bestScore" : "bestScore_survival", curBestScore);
+            PlayerPrefs.SetInt(Controller._instance.mode == Controller.Mode.Level ? "bestScore" : "bestScore_survival", curBestScore);
         }
     }
     /// <summary>
