@@ -30,6 +30,49 @@ public class Play : IDisposable
 
     public string Text(string path) { return Host.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
 
+    public static Transform Tower { get { return Controller._instance.transform; } }
+
+    // The highest layer of the tower that the ball has not passed.
+    public static Transform NextLayer(int skip = 0)
+    {
+        for (int i = 0; i < Tower.childCount; i++)
+        {
+            BoxCollider slab = Tower.GetChild(i).GetComponent<BoxCollider>();
+            if ((slab == null || slab.enabled) && skip-- == 0) return Tower.GetChild(i);
+        }
+        return null;
+    }
+
+    // Drags the tower so that the layer's local angle stands under the ball (its gap is at 30°-60°).
+    public void Turn(Transform layer, float angle)
+    {
+        float yaw = Tower.localEulerAngles.y + layer.localEulerAngles.y;
+        float delta = ((angle - yaw) % 360 + 540) % 360 - 180;
+        Do("drag " + (-delta / 6).ToString(CultureInfo.InvariantCulture));
+    }
+
+    // Sets a layer below the next one turned from it by the given angle, as the tower builder may.
+    public static void Align(int below, float angle)
+    {
+        Transform next = NextLayer(), layer = NextLayer(below);
+        layer.localEulerAngles = new Vector3(0, next.localEulerAngles.y + angle, 0);
+    }
+
+    // The ball drops through the next layer's gap onto a tile of the layer below it.
+    public void Drop()
+    {
+        Align(1, 90);
+        Turn(NextLayer(), 45);
+        Do("wait 1.5");
+    }
+
+    // Runs frames until the condition holds, for at most the given seconds.
+    public void Until(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !condition(); i++) Host.Frames(1);
+        Assert.True(condition());
+    }
+
     // Restarts the program on the same data folder.
     public void Restart() { Host.Boot(data); }
 
