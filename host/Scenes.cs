@@ -149,9 +149,9 @@ public static class Scenes
         RankRow(UIPrefab("Prefab/UI/rankContainer", typeof(RankContainer)));
     }
 
-    // A tower layer: a Pass slab reaching 0.5 below the tiles round twelve 30° slots of radius 1,
-    // with slots 1 and 2 (30° and 60°) left open, so a layer turned 90°-359° never has its gap
-    // under the ball at x 0, z -1.
+    // A tower layer: a Pass slab reaching 0.5 below the tiles round twelve 30° slots of radius 1.
+    // The slot at angle a stands under the ball (x 0, z -1) when the layer is turned -a; slots 10
+    // and 11 (300° and 330°) are left open, so a layer turned 90°-359° never has its gap there.
     static GameObject Layer(string path, Material normal)
     {
         GameObject layer = Prefab(path, "item", typeof(Item), typeof(BoxCollider));
@@ -161,7 +161,7 @@ public static class Scenes
         slab.size = new Vector3(3.2f, 0.6f, 3.2f);
         Add(layer, "part");
         for (int slot = 0; slot < 12; slot++)
-            if (slot != 1 && slot != 2) Tile(layer, slot, "Normal", normal);
+            if (slot < 10) Tile(layer, slot, "Normal", normal);
         return layer;
     }
     static void Tile(GameObject layer, int slot, string tag, Material material)
@@ -172,7 +172,7 @@ public static class Scenes
         tile.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.2f, 1);
         tile.transform.SetParent(Add(layer, "part").transform, false);
         double a = slot * 30 * Math.PI / 180;
-        tile.transform.localPosition = new Vector3((float)Math.Sin(a), 0, (float)-Math.Cos(a));
+        tile.transform.localPosition = new Vector3((float)-Math.Sin(a), 0, (float)-Math.Cos(a));
         tile.transform.localEulerAngles = new Vector3(0, slot * 30, 0);
     }
     // Death tiles from slot 6 on, away from the gap.
@@ -181,7 +181,7 @@ public static class Scenes
         Transform part = layer.transform.Find("part");
         for (int i = 0; i < count; i++)
         {
-            Transform tile = part.GetChild(4 + i);
+            Transform tile = part.GetChild(6 + i);
             tile.tag = "Death";
             tile.GetComponent<MeshRenderer>().sharedMaterial = death;
         }

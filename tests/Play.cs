@@ -43,11 +43,11 @@ public class Play : IDisposable
         return null;
     }
 
-    // Drags the tower so that the layer's local angle stands under the ball (its gap is at 30°-60°).
+    // Drags the tower so that the layer's slot at this angle stands under the ball (its gap is at 300°-330°).
     public void Turn(Transform layer, float angle)
     {
         float yaw = Tower.localEulerAngles.y + layer.localEulerAngles.y;
-        float delta = ((angle - yaw) % 360 + 540) % 360 - 180;
+        float delta = ((-angle - yaw) % 360 + 540) % 360 - 180;
         Do("drag " + (-delta / 6).ToString(CultureInfo.InvariantCulture));
     }
 
@@ -62,7 +62,7 @@ public class Play : IDisposable
     public void Drop()
     {
         Align(1, 90);
-        Turn(NextLayer(), 45);
+        Turn(NextLayer(), 315);
         Do("wait 1.5");
     }
 

@@ -29,7 +29,7 @@ public class PlayTests
             Play.Align(2, 0);
             Play.Align(3, 90);
             Play.Align(4, 90);
-            play.Turn(Play.NextLayer(), 45);
+            play.Turn(Play.NextLayer(), 315);
             play.Do("wait 2");
             Assert.Equal("10", play.Text("curScore"));
             Assert.Equal(15, Play.Tower.childCount);
@@ -53,7 +53,7 @@ public class PlayTests
         {
             play.Do("tap menuPanel/levelModeBth", "wait 1");
             for (int i = 1; i < 19; i++) Play.Align(i, 0);
-            play.Turn(Play.NextLayer(), 45);
+            play.Turn(Play.NextLayer(), 315);
             play.Until(() => Controller._instance.GameOver, 8);
             Assert.Equal("Passed level 1", play.Text("passCurLevel"));
             Assert.Equal(2, PlayerPrefs.GetInt("curLevel"));
