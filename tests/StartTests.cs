@@ -16,3 +16,21 @@ public class StartTests
         }
     }
 }
+
+public class LanguageTests
+{
+    [Theory]
+    [InlineData("en-US", "Level Mode", 57, "e_logo")]
+    [InlineData("zh-CN", "关卡模式", 80, "c_logo")]
+    public void MenuTakesTheLanguageFileOfTheSystemLanguage(string culture, string levelMode, int fontSize, string logo)
+    {
+        using (Play play = new Play(culture: culture))
+        {
+            Assert.Equal(levelMode, Controller._instance.languageList[9]);
+            UnityEngine.UI.Text text = Host.Find("menuPanel/levelModeBth/Text").GetComponent<UnityEngine.UI.Text>();
+            Assert.Equal(levelMode, text.text);
+            Assert.Equal(fontSize, text.fontSize);
+            Assert.Equal(logo, Host.Find("menuPanel/logo").GetComponent<UnityEngine.UI.Image>().overrideSprite.name);
+        }
+    }
+}

@@ -30,6 +30,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             GameObject copy = Engine.Clone((GameObject)(Object)original, parent);
+            copy.name += "(Clone)";
             if (parent == null) Engine.roots.Add(copy);
             if (Engine.IsLive(copy) && copy.activeInHierarchy) Engine.Activate(copy);
             return (T)(Object)copy;
