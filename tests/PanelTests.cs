@@ -28,6 +28,9 @@ public class PanelTests
             Dead(play);
             string screen = play.Do("screen");
             Assert.Contains("complexPlane/scoreText: 0", screen);
+            Assert.Contains("[vibrate]", play.printed.ToString());
+            Assert.Contains("[sound] death 1.0", play.printed.ToString());
+            Assert.NotNull(GameObject.Find("deathAnim(Clone)"));
             Assert.Contains("complexPlane/reliveBtn", screen);
             Assert.DoesNotContain("complexPlane/continueBtn", screen);
 
