@@ -158,13 +158,20 @@ public static class Host
         sb.Append("buttons: " + string.Join(" ", buttons) + "\n");
         return sb.ToString();
     }
+    static int Named(Transform parent, string name)
+    {
+        int n = 0;
+        for (int i = 0; i < parent.childCount; i++) if (parent.GetChild(i).name == name) n++;
+        return n;
+    }
     static void List(Transform t, string path, StringBuilder sb, List<string> buttons)
     {
         for (int i = 0; i < t.childCount; i++)
         {
             Transform c = t.GetChild(i);
             if (!c.gameObject.activeSelf) continue;
-            string p = path + c.name;
+            // Siblings of one name (cloned cells) are told apart by index, as tap takes them.
+            string p = path + (Named(t, c.name) > 1 ? i.ToString() : c.name);
             Text text = c.GetComponent<Text>();
             if (text != null && text.enabled) sb.Append("  " + p + ": " + text.text + "\n");
             Slider slider = c.GetComponent<Slider>();
