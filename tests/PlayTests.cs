@@ -23,6 +23,10 @@ public class PlayTests
             Assert.Equal("1", play.Text("curScore"));
             Assert.Equal(0.05f, Host.Find("progress/slider").GetComponent<UnityEngine.UI.Slider>().value, 3);
             Assert.False(Host.Find("bestScore").activeSelf);
+            Assert.Equal(1, PlayerPrefs.GetInt("bestScore"));
+            Assert.Equal(0, PlayerPrefs.GetInt("bestScore_survival"));
+            Assert.Contains("[sound] rebound 1.0", play.printed.ToString());
+            Assert.Equal(Ball.transform.position + new Vector3(0, 0, -0.15f), GameObject.Find("face").transform.position);
 
             // Three passes in a row (1 + 2 + 3) set the ball on fire; the tile it meets is smashed for 3.
             Play.Align(1, 0);

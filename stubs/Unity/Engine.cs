@@ -31,8 +31,8 @@ namespace UnityEngine
         }
         internal class Routine
         {
-            public MonoBehaviour owner; public Stack<IEnumerator> stack = new Stack<IEnumerator>();
-            public object wait; public float since; public int frame; public bool done;
+            public MonoBehaviour owner; public IEnumerator steps;
+            public object wait; public float since; public int frame;
         }
 
         public static void Reset()
@@ -156,35 +156,25 @@ namespace UnityEngine
             return go;
         }
 
+        // The first step runs at once, as in Unity; the rest in the frames' coroutine phase.
         internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e)
         {
-            Routine r = new Routine { owner = owner };
-            r.stack.Push(e);
+            Routine r = new Routine { owner = owner, steps = e };
             routines.Add(r);
             Step(r);
-            return new Coroutine(r);
+            return new Coroutine();
         }
         static void Step(Routine r)
         {
-            bool ok = Call(() =>
-            {
-                while (r.stack.Count > 0)
-                {
-                    IEnumerator top = r.stack.Peek();
-                    if (!top.MoveNext()) { r.stack.Pop(); continue; }
-                    if (top.Current is IEnumerator) { r.stack.Push((IEnumerator)top.Current); continue; }
-                    r.wait = top.Current; r.since = time; r.frame = frame;
-                    return;
-                }
-            });
-            if (!ok || r.stack.Count == 0) { r.done = true; routines.Remove(r); }
+            bool more = false;
+            if (!Call(() => more = r.steps.MoveNext()) || !more) { routines.Remove(r); return; }
+            r.wait = r.steps.Current; r.since = time; r.frame = frame;
         }
         static bool Ready(Routine r)
         {
             if (frame <= r.frame) return false;
             if (r.wait is WaitForSeconds) return time - r.since >= ((WaitForSeconds)r.wait).seconds - 1e-4f;
             if (r.wait is WWW) return ((WWW)r.wait).isDone;
-            if (r.wait is Coroutine) return ((Coroutine)r.wait).routine.done;
             return true;
         }
 
@@ -222,7 +212,6 @@ namespace UnityEngine
                 foreach (GameObject go in roots.ToArray()) if (!go.dontDestroy) DestroyNow(go);
                 BuildScene(name);
             }
-            Input.EndFrame();
         }
 
         // Builds a registered scene, then wakes its new objects in build order.
@@ -299,11 +288,7 @@ namespace UnityEngine
         static float Gap(float v, float half) { half = Math.Abs(half); return v > half ? v - half : v < -half ? -half - v : 0; }
     }
 
-    public class Coroutine
-    {
-        internal Engine.Routine routine;
-        internal Coroutine(Engine.Routine routine) { this.routine = routine; }
-    }
+    public class Coroutine { }
 
     public class WaitForSeconds
     {
