@@ -4,16 +4,6 @@ using Xunit;
 
 public class MenuTests
 {
-    static Transform HitDeath(Play play)
-    {
-        Transform layer = Play.NextLayer();
-        Transform death = layer.Find("part").GetChild(4);
-        death.tag = "Death";
-        play.Turn(layer, death.localEulerAngles.y);
-        play.Until(() => Host.Find("complexPlane").activeSelf, 5);
-        return death;
-    }
-
     [Fact]
     public void SettingsSwitchSoundShakeDeathAnimationAndMusic()
     {
@@ -29,7 +19,8 @@ public class MenuTests
             Assert.False(Host.Find("menuPanel/setBtn/setBar").activeSelf);
 
             play.Do("tap menuPanel/levelModeBth", "wait 1");
-            HitDeath(play);
+            play.HitDeath(4);
+            play.Dead();
             string printed = play.printed.ToString();
             Assert.DoesNotContain("[sound]", printed.Substring(printed.IndexOf("[umeng] start")));
             Assert.DoesNotContain("[vibrate]", printed);
@@ -80,7 +71,8 @@ public class MenuTests
             Assert.Contains("[gamecenter] signed in Player", play.printed.ToString());
             play.Do("tap menuPanel/survivalModeBtn", "wait 1");
             play.Drop();
-            HitDeath(play);
+            play.HitDeath(4);
+            play.Dead();
             Assert.Contains("[gamecenter] score 1 to Score", play.printed.ToString());
         }
     }

@@ -3,29 +3,14 @@ using Xunit;
 
 public class PanelTests
 {
-    static Ball Ball { get { return GameObject.FindGameObjectWithTag("Ball").GetComponent<Ball>(); } }
-
-    static void Dead(Play play) { play.Until(() => Host.Find("complexPlane").activeSelf, 5); }
-
-    // Turns a Normal tile of the next layer into a Death tile and puts it under the ball.
-    static Transform HitDeath(Play play, int tile)
-    {
-        Transform layer = Play.NextLayer();
-        Transform death = layer.Find("part").GetChild(tile);
-        death.tag = "Death";
-        play.Turn(layer, death.localEulerAngles.y);
-        play.Do("wait 1.5");
-        return death;
-    }
-
     [Fact]
     public void DeathOffersOneReviveThroughARewardedVideo()
     {
         using (Play play = new Play())
         {
             play.Do("tap menuPanel/levelModeBth", "wait 1");
-            Transform death = HitDeath(play, 4);
-            Dead(play);
+            Transform death = play.HitDeath(4);
+            play.Dead();
             string screen = play.Do("screen");
             Assert.Contains("complexPlane/scoreText: 0", screen);
             Assert.Contains("[vibrate]", play.printed.ToString());
@@ -38,14 +23,14 @@ public class PanelTests
             Assert.False(Host.Find("complexPlane").activeSelf);
             Assert.False(Controller._instance.GameOver);
             Assert.Equal("Normal", death.tag);
-            Assert.True(Ball.transform.position.y > death.position.y);
+            Assert.True(Play.Ball.transform.position.y > death.position.y);
 
             // The revive's shield takes the next Death tile; the one after ends the run with no revive.
             Play.Align(1, 0);
-            HitDeath(play, 5);
+            play.HitDeath(5);
             Assert.False(Controller._instance.GameOver);
-            HitDeath(play, 6);
-            Dead(play);
+            play.HitDeath(6);
+            play.Dead();
             screen = play.Do("screen");
             Assert.Contains("complexPlane/restartBtn", screen);
             Assert.DoesNotContain("complexPlane/reliveBtn", screen);
@@ -59,12 +44,12 @@ public class PanelTests
         {
             play.Do("tap menuPanel/levelModeBth", "wait 1", "tap pauseBtn");
             Assert.Contains("complexPlane/continueBtn", play.Do("screen"));
-            float y = Ball.transform.position.y;
+            float y = Play.Ball.transform.position.y;
             play.Do("wait 1");
-            Assert.Equal(y, Ball.transform.position.y);
+            Assert.Equal(y, Play.Ball.transform.position.y);
             play.Do("tap complexPlane/continueBtn", "wait 0.5");
             Assert.False(Host.Find("complexPlane").activeSelf);
-            Assert.NotEqual(y, Ball.transform.position.y);
+            Assert.NotEqual(y, Play.Ball.transform.position.y);
         }
     }
 
@@ -76,8 +61,8 @@ public class PanelTests
             play.Do("tap menuPanel/levelModeBth", "wait 1");
             Controller._instance.crystal = 7;
             Texture theme = ((Material)Controller._instance.materialArray[1]).mainTexture;
-            HitDeath(play, 4);
-            Dead(play);
+            play.HitDeath(4);
+            play.Dead();
             play.Do("tap complexPlane/restartBtn", "wait 1");
             Assert.Equal("Level 1", play.Text("progress/curLevel/Text"));
             Assert.Equal(20, Play.Tower.childCount);

@@ -66,6 +66,22 @@ public class Play : IDisposable
         Do("wait 1.5");
     }
 
+    public static Ball Ball { get { return GameObject.FindGameObjectWithTag("Ball").GetComponent<Ball>(); } }
+
+    // Turns a Normal tile of the next layer into a Death tile and puts it under the ball.
+    public Transform HitDeath(int tile)
+    {
+        Transform layer = NextLayer();
+        Transform death = layer.Find("part").GetChild(tile);
+        death.tag = "Death";
+        Turn(layer, death.localEulerAngles.y);
+        Do("wait 1.5");
+        return death;
+    }
+
+    // Waits for the game-over panel.
+    public void Dead() { Until(() => Host.Find("complexPlane").activeSelf, 5); }
+
     // Runs frames until the condition holds, for at most the given seconds.
     public void Until(Func<bool> condition, float seconds)
     {

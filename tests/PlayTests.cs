@@ -3,8 +3,6 @@ using Xunit;
 
 public class PlayTests
 {
-    static Ball Ball { get { return GameObject.FindGameObjectWithTag("Ball").GetComponent<Ball>(); } }
-
     [Fact]
     public void LevelModeScoresCombosFireAndDeath()
     {
@@ -26,7 +24,7 @@ public class PlayTests
             Assert.Equal(1, PlayerPrefs.GetInt("bestScore"));
             Assert.Equal(0, PlayerPrefs.GetInt("bestScore_survival"));
             Assert.Contains("[sound] rebound 1.0", play.printed.ToString());
-            Assert.Equal(Ball.transform.position + new Vector3(0, 0, -0.15f), GameObject.Find("face").transform.position);
+            Assert.Equal(Play.Ball.transform.position + new Vector3(0, 0, -0.15f), GameObject.Find("face").transform.position);
 
             // Three passes in a row (1 + 2 + 3) set the ball on fire; the tile it meets is smashed for 3.
             Play.Align(1, 0);
@@ -37,15 +35,11 @@ public class PlayTests
             play.Do("wait 2");
             Assert.Equal("10", play.Text("curScore"));
             Assert.Equal(15, Play.Tower.childCount);
-            Assert.True(Ball.GetComponent<MeshRenderer>().enabled);
+            Assert.True(Play.Ball.GetComponent<MeshRenderer>().enabled);
 
             // A Death tile ends the run.
-            Transform next = Play.NextLayer();
-            Transform death = next.Find("part").GetChild(4);
-            death.tag = "Death";
-            play.Turn(next, death.localEulerAngles.y);
-            play.Do("wait 2");
-            Assert.True(Controller._instance.GameOver);
+            play.HitDeath(4);
+            play.Until(() => Controller._instance.GameOver, 0.5f);
             Assert.Contains("[umeng] fail level-1", play.printed.ToString());
         }
     }
@@ -100,13 +94,10 @@ public class PlayTests
 
             Object.Instantiate(Resources.Load("Prefab/shield", typeof(GameObject)), tile);
             play.Do("wait 1.5");
-            Assert.True(Ball.transform.Find("shield").gameObject.activeSelf);
-            Transform death = layer.Find("part").GetChild(4);
-            death.tag = "Death";
-            play.Turn(layer, death.localEulerAngles.y);
-            play.Do("wait 1.5");
+            Assert.True(Play.Ball.transform.Find("shield").gameObject.activeSelf);
+            play.HitDeath(4);
             Assert.False(Controller._instance.GameOver);
-            Assert.False(Ball.transform.Find("shield").gameObject.activeSelf);
+            Assert.False(Play.Ball.transform.Find("shield").gameObject.activeSelf);
         }
     }
 
