@@ -324,13 +324,13 @@ public class Ball : MonoBehaviour
     /// </summary>
     void Scale()
     {
-        // The size is only applied once. The face is multiplied by a ratio, so applying it every
-        // frame would keep compounding the face scale.
+        // The size is applied whenever the ball is not at it (the end shake moves it each frame).
+        // The face is set from its original scale, so applying it again does not compound it.
         if (transform.localScale.x != scale_value)
         {
             transform.localScale = new Vector3(scale_value, scale_value, scale_value);
             //表情跟着小球一起变大
-            face.localScale *= scale_value / originalScale.x * faceOriginalScale.x;
+            face.localScale = faceOriginalScale * (scale_value / originalScale.x * faceOriginalScale.x);
         }
 
         scale_timer -= Time.deltaTime;

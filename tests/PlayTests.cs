@@ -92,6 +92,19 @@ public class PlayTests
             Assert.Equal("1", play.Text("crystal/Text"));
             Assert.Equal(1, Controller._instance.crystal);
 
+            // The grow pickup: the face keeps its grown size through the end shake, then returns.
+            Transform face = GameObject.Find("face").transform;
+            Vector3 normal = face.localScale;
+            GameObject grow = (GameObject)Object.Instantiate(Resources.Load("Prefab/shield", typeof(GameObject)), tile);
+            grow.tag = "Scale";
+            play.Until(() => face.localScale != normal, 1.5f);
+            Vector3 grown = face.localScale;
+            Object.Destroy(grow);
+            play.Do("wait 5");
+            Assert.Equal(grown, face.localScale);
+            play.Do("wait 1.5");
+            Assert.Equal(normal, face.localScale);
+
             Object.Instantiate(Resources.Load("Prefab/shield", typeof(GameObject)), tile);
             play.Do("wait 1.5");
             Assert.True(Play.Ball.transform.Find("shield").gameObject.activeSelf);
