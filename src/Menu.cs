@@ -327,10 +327,10 @@ public class Menu : MonoBehaviour {
         if (getLastTime)
         {
             LastGetRewardTime();
-            // The key is the year, month and day digits joined with no separators. A stored 0 or a
-            // missing key means today's sign-in has not been taken, so the sign button keeps
+            // The key is the year, month and day joined, month and day two digits each. A stored 0
+            // or a missing key means today's sign-in has not been taken, so the sign button keeps
             // shaking every 3 s.
-            if (PlayerPrefs.GetInt(year.ToString() + mouth.ToString() + day.ToString()) == 0)
+            if (PlayerPrefs.GetInt(year.ToString() + mouth.ToString("00") + day.ToString("00")) == 0)
             {
                 InvokeRepeating("SignBtnShakeAnim", 0, 3f);
             }

@@ -31,14 +31,26 @@ public class GiftTests
 
             // The next day offers the next slot (in the first week, a theme): the claim was stored under yesterday's key.
             System.DateTime yesterday = System.DateTime.Now.AddDays(-1);
-            PlayerPrefs.SetInt(Menu.year.ToString() + Menu.mouth + Menu.day, 0);
-            PlayerPrefs.SetInt(yesterday.Year.ToString() + yesterday.Month + yesterday.Day, 1);
+            PlayerPrefs.SetInt(Menu.year.ToString() + Menu.mouth.ToString("00") + Menu.day.ToString("00"), 0);
+            PlayerPrefs.SetInt(yesterday.ToString("yyyyMMdd"), 1);
             play.Restart();
             play.Do("wait 0.5", "tap menuPanel/signBtn", "wait 0.5");
             Assert.True(Open(1));
             play.Do("tap signPanel/1/getBtn");
             Assert.Equal(1, PlayerPrefs.GetInt("theme_01"));
             Assert.Equal(2, PlayerPrefs.GetInt("getGiftCount"));
+
+            // A claim on January 11 does not stand for November 1.
+            for (int slot = 2; slot < 4; slot++)
+            {
+                play.Restart();
+                play.Do("wait 0.5");
+                Menu.year = 2026; Menu.mouth = slot == 2 ? 1 : 11; Menu.day = 12 - Menu.mouth;
+                play.Do("tap menuPanel/signBtn", "wait 0.5");
+                Assert.True(Open(slot));
+                play.Do("tap signPanel/" + slot + "/getBtn");
+            }
+            Assert.Equal(4, PlayerPrefs.GetInt("getGiftCount"));
         }
     }
 
