@@ -211,9 +211,9 @@ public class Ball : MonoBehaviour
             //可以出现一个给好评的弹窗
             if (Application.platform == RuntimePlatform.IPhonePlayer && PlayerPrefs.GetInt("rate") == 0)
             {
-                // This concatenates the parts with no padding, so different dates can produce the
-                // same key. The key marks the day the prompt was shown, so it shows once a day.
-                var dateString = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString();
+                // Month and day take two digits each, so no two dates share a key, and the "rate"
+                // prefix keeps it apart from the sign-in key. It marks the day the prompt was shown.
+                var dateString = "rate" + System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString("00") + System.DateTime.Now.Day.ToString("00");
                 if (PlayerPrefs.GetInt(dateString) == 0)
                 {
                     // The prompt is shown once per level that is a multiple of 6, or at any level

@@ -56,10 +56,13 @@ public class MenuTests
 
             play.Do("tap pauseBtn", "tap complexPlane/restartBtn", "wait 1");
             Assert.False(Host.Find("rateFace").activeSelf);
-            PlayerPrefs.SetInt(System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month + System.DateTime.Now.Day, 0);
+            PlayerPrefs.SetInt("rate" + System.DateTime.Now.ToString("yyyyMMdd"), 0);
             play.Do("tap pauseBtn", "tap complexPlane/restartBtn", "wait 1");
             Assert.Contains("[open] itms-apps://", play.Do("tap rateFace/acceptBtn"));
             Assert.Equal(1, PlayerPrefs.GetInt("rate"));
+            // The prompt's day mark leaves today's gift to take.
+            play.Do("tap pauseBtn", "tap complexPlane/homeBtn", "wait 1", "tap menuPanel/signBtn", "wait 0.5");
+            Assert.True(Host.Find("signPanel/0/getBtn").GetComponent<Button>().interactable);
         }
     }
 
