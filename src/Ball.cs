@@ -671,7 +671,7 @@ public class Ball : MonoBehaviour
 
     /// <summary>
     /// The level number is incremented before FinishLevel is reported, so the analytics event
-    /// carries the next level's number.
+    /// takes the number before it: the level that was finished.
     /// </summary>
     private void PassCurLevel()
     {
@@ -697,7 +697,7 @@ public class Ball : MonoBehaviour
         StartCoroutine(LoadNextLevel(delay_time));
         // The Controller's spawned children are cleared on the same 2 s delay as the scene reload.
         StartCoroutine(Controller._instance.DestroyAllChild(Controller._instance.transform, delay_time));
-        Umeng.GA.FinishLevel("level-" + Controller._instance.curLevel);
+        Umeng.GA.FinishLevel("level-" + (Controller._instance.curLevel - 1));
     }
 
     IEnumerator LoadNextLevel(float time)

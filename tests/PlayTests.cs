@@ -55,7 +55,7 @@ public class PlayTests
             play.Until(() => Controller._instance.GameOver, 8);
             Assert.Equal("Passed level 1", play.Text("passCurLevel"));
             Assert.Equal(2, PlayerPrefs.GetInt("curLevel"));
-            Assert.Contains("[umeng] finish level-2", play.printed.ToString());
+            Assert.Contains("[umeng] finish level-1", play.printed.ToString());
             play.Do("wait 2.5");
             Assert.Equal("Level 2", play.Text("progress/curLevel/Text"));
             Assert.Equal(21, Play.Tower.childCount);
