@@ -332,6 +332,7 @@ public class DataManager : MonoBehaviour
                 if (waitTime == 0)
                 {
                     StartCoroutine(GetSelfLevelData(_ObjectID, _callBack, 0.2f));
+                    return;
                 }
                 else
                 {
@@ -339,8 +340,6 @@ public class DataManager : MonoBehaviour
                     return;
                 }
             }
-            // Also reached after the first failure has started a retry, so selfBackEvent can fire
-            // with a null self before the retry fires it again.
             _callBack.self = resp;
             _callBack.ShowSelfEvent();
         });
@@ -359,6 +358,7 @@ public class DataManager : MonoBehaviour
                 if (waitTime == 0)
                 {
                     StartCoroutine(GetSelfSurvivalData(_ObjectID, _callBack, 0.2f));
+                    return;
                 }
                 else
                 {
