@@ -454,7 +454,7 @@ public class Ball : MonoBehaviour
         mesh.sharedMaterial.DOFloat(1, "_ClipGray", shakeTime).OnComplete(() =>
         {
             //向上弹跳
-            speed = -speedMax;
+            speed = speedMax;
             shield = true;
             _shield.SetActive(true);
             Controller._instance.GameOver = false;
