@@ -342,7 +342,7 @@ public class Controller : MonoBehaviour {
 	}
 	public void CreateSafeItem(float height){
 		GameObject safeItem=Instantiate(itemNormal[0] as GameObject,transform) as GameObject;
-		safeItem.transform.position=new Vector3(0,curHeight);
+		safeItem.transform.position=new Vector3(0,height);
 		safeItem.transform.localEulerAngles = new Vector3 (0,Random.Range (90,360));
 	}
     /// <summary>
