@@ -41,7 +41,7 @@ public static class Host
         Social.localUser = new UnityEngine.SocialPlatforms.GameCenter.GameCenterLocalUser();
         Controller._instance = null;
         Menu.ball = null;
-        Menu.year = Menu.mouth = Menu.day = Menu.hour = Menu.min = Menu.sec = 0;
+        Menu.year = Menu.month = Menu.day = Menu.hour = Menu.min = Menu.sec = 0;
         PlayerPrefs.Load();
         Scenes.Register();
         Engine.BuildScene("menu");

@@ -166,7 +166,7 @@ public class Controller : MonoBehaviour {
 			PlayerPrefs.SetInt ("deathAnim",1);
 			PlayerPrefs.SetInt ("avoidAds",0);
 			PlayerPrefs.SetInt ("shareRewardTime",-3);
-			PlayerPrefs.SetInt (Menu.year.ToString()+Menu.mouth.ToString("00")+Menu.day.ToString("00"),0);
+			PlayerPrefs.SetInt (Menu.year.ToString()+Menu.month.ToString("00")+Menu.day.ToString("00"),0);
 			PlayerPrefs.SetInt ("getGiftCount",0);
 
 			//themes

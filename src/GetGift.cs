@@ -71,7 +71,7 @@ public class GetGift : MonoBehaviour
         //表示签到了
         PlayerPrefs.SetInt("getGiftCount", PlayerPrefs.GetInt("getGiftCount") + 1);
         // The key joins year, month and day, month and day two digits each.
-        PlayerPrefs.SetInt(Menu.year.ToString() + Menu.mouth.ToString("00") + Menu.day.ToString("00"), 1);
+        PlayerPrefs.SetInt(Menu.year.ToString() + Menu.month.ToString("00") + Menu.day.ToString("00"), 1);
 
         //取消动画、隐藏红点
         FindObjectOfType<Canvas>().GetComponent<Menu>().CancelSignBtnShakeAnim();

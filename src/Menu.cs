@@ -66,8 +66,8 @@ public class Menu : MonoBehaviour {
     Text hintText;
 
     //时间
-    public static int year, mouth, day, hour, min, sec;
-    int year_lastReward, mouth_lastReward, day_lastReward, hour_lastReward, min_lastReward, sec_lastReward;  //最后一次签到的时间
+    public static int year, month, day, hour, min, sec;
+    int year_lastReward, month_lastReward, day_lastReward, hour_lastReward, min_lastReward, sec_lastReward;  //最后一次签到的时间
     /// <summary>
     /// 1800 seconds between rewarded-video bonuses.
     /// </summary>
@@ -301,7 +301,7 @@ public class Menu : MonoBehaviour {
         {
             return;
         }
-        if (!int.TryParse(dateTimeArray[1], out mouth))
+        if (!int.TryParse(dateTimeArray[1], out month))
         {
             return;
         }
@@ -330,7 +330,7 @@ public class Menu : MonoBehaviour {
             // The key is the year, month and day joined, month and day two digits each. A stored 0
             // or a missing key means today's sign-in has not been taken, so the sign button keeps
             // shaking every 3 s.
-            if (PlayerPrefs.GetInt(year.ToString() + mouth.ToString("00") + day.ToString("00")) == 0)
+            if (PlayerPrefs.GetInt(year.ToString() + month.ToString("00") + day.ToString("00")) == 0)
             {
                 InvokeRepeating("SignBtnShakeAnim", 0, 3f);
             }
@@ -338,14 +338,14 @@ public class Menu : MonoBehaviour {
         else
         {
             year_lastReward = year;
-            mouth_lastReward = mouth;
+            month_lastReward = month;
             day_lastReward = day;
             hour_lastReward = hour;
             sec_lastReward = sec;
             min_lastReward = min;
 
             PlayerPrefs.SetInt("year_lastReward", year_lastReward);
-            PlayerPrefs.SetInt("mouth_lastReward", mouth_lastReward);
+            PlayerPrefs.SetInt("mouth_lastReward", month_lastReward);
             PlayerPrefs.SetInt("day_lastReward", day_lastReward);
             PlayerPrefs.SetInt("hour_lastReward", hour_lastReward);
             PlayerPrefs.SetInt("sec_lastReward", sec_lastReward);
@@ -362,7 +362,7 @@ public class Menu : MonoBehaviour {
     {
         // A missing key reads as 0, so on first run every stored field is 0.
         year_lastReward = PlayerPrefs.GetInt("year_lastReward");
-        mouth_lastReward = PlayerPrefs.GetInt("mouth_lastReward");
+        month_lastReward = PlayerPrefs.GetInt("mouth_lastReward");
         day_lastReward = PlayerPrefs.GetInt("day_lastReward");
         hour_lastReward = PlayerPrefs.GetInt("hour_lastReward");
         min_lastReward = PlayerPrefs.GetInt("min_lastReward");
@@ -371,7 +371,7 @@ public class Menu : MonoBehaviour {
 
         // Any earlier year, month or day, or more than one whole hour between the hour fields,
         // makes the reward available without counting seconds.
-        if ((year_lastReward < year) || (mouth_lastReward < mouth) || (day_lastReward < day) || (hour - hour_lastReward) > 1)
+        if ((year_lastReward < year) || (month_lastReward < month) || (day_lastReward < day) || (hour - hour_lastReward) > 1)
         {
             Controller._instance.canGetReward = true;
         }

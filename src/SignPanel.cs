@@ -56,7 +56,7 @@ public class SignPanel : MonoBehaviour {
         int getGiftCount = PlayerPrefs.GetInt("getGiftCount");
         bool[] isGift = new bool[7];
         //判断当天是否签过到
-        if (PlayerPrefs.GetInt(Menu.year.ToString() + Menu.mouth.ToString("00") + Menu.day.ToString("00"))==0)
+        if (PlayerPrefs.GetInt(Menu.year.ToString() + Menu.month.ToString("00") + Menu.day.ToString("00"))==0)
         {
             // Marks the next day in the cycle as claimable; a count of 9 unlocks slot 2. All other
             // slots stay false.

@@ -31,7 +31,7 @@ public class GiftTests
 
             // The next day offers the next slot (in the first week, a theme): the claim was stored under yesterday's key.
             System.DateTime yesterday = System.DateTime.Now.AddDays(-1);
-            PlayerPrefs.SetInt(Menu.year.ToString() + Menu.mouth.ToString("00") + Menu.day.ToString("00"), 0);
+            PlayerPrefs.SetInt(Menu.year.ToString() + Menu.month.ToString("00") + Menu.day.ToString("00"), 0);
             PlayerPrefs.SetInt(yesterday.ToString("yyyyMMdd"), 1);
             play.Restart();
             play.Do("wait 0.5", "tap menuPanel/signBtn", "wait 0.5");
@@ -45,7 +45,7 @@ public class GiftTests
             {
                 play.Restart();
                 play.Do("wait 0.5");
-                Menu.year = 2026; Menu.mouth = slot == 2 ? 1 : 11; Menu.day = 12 - Menu.mouth;
+                Menu.year = 2026; Menu.month = slot == 2 ? 1 : 11; Menu.day = 12 - Menu.month;
                 play.Do("tap menuPanel/signBtn", "wait 0.5");
                 Assert.True(Open(slot));
                 play.Do("tap signPanel/" + slot + "/getBtn");
