@@ -470,7 +470,7 @@ public class Controller : MonoBehaviour {
 			// The count is shared across calls and is never reset here, so the crystal and shield
 			// spacing carries on from earlier spawns.
 			curInsItemCount++;
-			InsStayle (curInsItemCount, ins);
+			InsCrystal (curInsItemCount, ins);
 			InsShield (curInsItemCount, ins);
 		}
 	}
@@ -642,7 +642,7 @@ public class Controller : MonoBehaviour {
 			ins.transform.localPosition=new Vector3(0,curHeight,0);
 			curHeight-=gap;
 			curInsItemCount++;
-			InsStayle (curInsItemCount, ins);
+			InsCrystal (curInsItemCount, ins);
 			InsShield (curInsItemCount, ins);
 			// randomRange is counted down for each held item. Once it reaches zero, every later
 			// item in the batch is snapped to a random 15-degree step.
@@ -656,7 +656,7 @@ public class Controller : MonoBehaviour {
 			}
 		}
 	}
-	private void InsStayle(int curInsItemCount,GameObject item){
+	private void InsCrystal(int curInsItemCount,GameObject item){
 		// A crystal goes on every crystalRandom-th item, where crystalRandom is rolled from 8 to
 		// 10 in Awake. It sits on the first child tagged Normal in one random part. If that part
 		// has no Normal child, no crystal is placed.
