@@ -437,7 +437,7 @@ public class Ball : MonoBehaviour
         //地图回退
         cf.Recover();
         //让小球也跟着地图一样回退
-        transform.position = ball_deathPos + new Vector3(0, shakeTime, 0);
+        transform.position = ball_deathPos + new Vector3(0, 1.5f, 0);
         cf.transform.position = camera_DeathPos;
         Controller._instance.isRelive = true;
         //复合平面的显示开关

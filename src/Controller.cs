@@ -381,7 +381,7 @@ public class Controller : MonoBehaviour {
 				}else{
 					curItem=GetItem (0,50,0,0,0,100,0,0,0);
 				}
-			}else if(curLevel<=insItemAngle){
+			}else if(curLevel<=15){
 				if(i<lvlPart1){
 					curItem=GetItem (33,66,100,0,0,0,0,0,0);
 				}else if(i<lvlPart2){
@@ -540,8 +540,8 @@ public class Controller : MonoBehaviour {
 		}else if(curInsItemCount<25){
 			isSameInsAngle=IsInsSameAngle (20);
 		}else if(curInsItemCount<45){
-			// insItemAngle is 15, so counts 25 to 44 use the same 15% as the next band.
-			isSameInsAngle=IsInsSameAngle (insItemAngle);
+			// Counts 25 to 44 use the same 15% as the next band.
+			isSameInsAngle=IsInsSameAngle (15);
 		}else if(curInsItemCount<75){
 			isSameInsAngle=IsInsSameAngle (15);
 		}else if(curInsItemCount<110){
