@@ -341,7 +341,7 @@ public class Controller : MonoBehaviour {
 		InsCurLevelItem ();
 	}
 	public void CreateSafeItem(float height){
-		GameObject safeItem=Instantiate(itemNormal[0] as GameObject,transform) as GameObject;
+		GameObject safeItem=Instantiate(itemNormal[0] as GameObject,transform);
 		safeItem.transform.position=new Vector3(0,height);
 		safeItem.transform.localEulerAngles = new Vector3 (0,Random.Range (90,360));
 	}
@@ -430,7 +430,7 @@ public class Controller : MonoBehaviour {
 					curItem=GetItem (0,0,0,10,35,0,60,75,100);
 				}
 			}
-			ins=Instantiate (curItem, transform) as GameObject;
+			ins=Instantiate (curItem, transform);
 			ins.transform.localPosition=new Vector3(0,curHeight,0);
 			curHeight-=gap;
             //判断是否要设置特殊角度
@@ -509,7 +509,7 @@ public class Controller : MonoBehaviour {
 		return curItem;
 	}
 	public void SurvivalMode_InsItem(){
-		GameObject safeItem=Instantiate(itemNormal[0] as GameObject,transform) as GameObject;
+		GameObject safeItem=Instantiate(itemNormal[0] as GameObject,transform);
 		safeItem.transform.localPosition=new Vector3(0,curHeight,0);
 		safeItem.transform.localEulerAngles = new Vector3(0,Random.Range(90,360));
 		curHeight-=gap;
@@ -638,7 +638,7 @@ public class Controller : MonoBehaviour {
 				rate_normal + rate_death_lv_0 + rate_death_lv_1 + rate_death_lv_2 + rate_death_lv_3 + rate_moveDeath_lv_0 + rate_moveDeath_lv_1 + rate_moveDeath_lv_2,
 				rate_normal + rate_death_lv_0 + rate_death_lv_1 + rate_death_lv_2 + rate_death_lv_3 + rate_moveDeath_lv_0 + rate_moveDeath_lv_1 + rate_moveDeath_lv_2 + rate_moveDeath_lv_3
 			);
-			ins = Instantiate (curItem, transform) as GameObject;
+			ins = Instantiate (curItem, transform);
 			ins.transform.localPosition=new Vector3(0,curHeight,0);
 			curHeight-=gap;
 			curInsItemCount++;

@@ -115,7 +115,7 @@ public class UI : MonoBehaviour {
     /// </summary>
     public void UpdateProgressBar(int curPassItem , int curLevelNeedItem){
         if (Controller._instance.mode == Controller.Mode.Survival){ return; }
-        slider.value = (float)curPassItem / (float)curLevelNeedItem;
+        slider.value = (float)curPassItem / curLevelNeedItem;
         sliderImage.fillAmount = 1 - (slider.value);
     }
     public void PassCurLevelShow(){
