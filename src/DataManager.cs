@@ -264,7 +264,7 @@ public class DataManager : MonoBehaviour
             List<System.Object> parameters = new List<System.Object>();
             // _value is concatenated into the query text, so it must stay an int; the parameter
             // list is left empty.
-            BmobQuery.ISql isql = Bmob.Sql<SurvivalModel>("select count(ID) from Level order by -LevelIndex where LevelIndex> " + _value, parameters, (QueryCallbackData<SurvivalModel> resp1, BmobException exception1) =>
+            Bmob.Sql<SurvivalModel>("select count(ID) from Level order by -LevelIndex where LevelIndex> " + _value, parameters, (QueryCallbackData<SurvivalModel> resp1, BmobException exception1) =>
             {
                 if (exception1 != null)
                 {//获取对象时出现错误
@@ -298,7 +298,7 @@ public class DataManager : MonoBehaviour
             _callBack.TopTen = resp.results;
 
             List<System.Object> parameters = new List<System.Object>();
-            BmobQuery.ISql isql = Bmob.Sql<SurvivalModel>("select count(ID) from Survival order by -TheHighestScore where TheHighestScore> " + _value, parameters, (QueryCallbackData<SurvivalModel> resp1, BmobException exception1) =>
+            Bmob.Sql<SurvivalModel>("select count(ID) from Survival order by -TheHighestScore where TheHighestScore> " + _value, parameters, (QueryCallbackData<SurvivalModel> resp1, BmobException exception1) =>
             {
                 if (exception1 != null)
                 {//获取对象时出现错误
@@ -377,26 +377,20 @@ public class DataManager : MonoBehaviour
 
     #region 获取游戏用户数量
     /// <summary>
-    /// Player count for the level table; the BmobQuery built here is never sent, only the count(*)
-    /// statement is used.
+    /// Player count for the level table, from a count(*) statement.
     /// </summary>
     public void GetLevelUserCount(CountDataCallBack _callBack)
     {
         if (_callBack == null) _callBack = new CountDataCallBack();
-        string tableName = "Level";
 
 
         _callBack.dataErrorType = DataErrorType.Right;
 
 
 
-        BmobQuery bmobQuery = new BmobQuery();
-        bmobQuery.Count();
-
-
         List<System.Object> parameters = new List<System.Object>();
 
-        BmobQuery.ISql isql = Bmob.Sql<LevelModel>("select count(*) from Level", parameters, (QueryCallbackData<LevelModel> resp, BmobException exception) =>
+        Bmob.Sql<LevelModel>("select count(*) from Level", parameters, (QueryCallbackData<LevelModel> resp, BmobException exception) =>
         {
             if (exception != null)
             {//获取对象时出现错误
@@ -413,20 +407,15 @@ public class DataManager : MonoBehaviour
     public void GetSurivalUserCount(CountDataCallBack _callBack)
     {
         if (_callBack == null) _callBack = new CountDataCallBack();
-        string tableName = "Survival";
 
 
         _callBack.dataErrorType = DataErrorType.Right;
 
 
 
-        BmobQuery bmobQuery = new BmobQuery();
-        bmobQuery.Count();
-
-
         List<System.Object> parameters = new List<System.Object>();
 
-        BmobQuery.ISql isql = Bmob.Sql<SurvivalModel>("select count(*) from Survival", parameters, (QueryCallbackData<SurvivalModel> resp, BmobException exception) =>
+        Bmob.Sql<SurvivalModel>("select count(*) from Survival", parameters, (QueryCallbackData<SurvivalModel> resp, BmobException exception) =>
         {
             if (exception != null)
             {//获取对象时出现错误

@@ -7,9 +7,6 @@ namespace cn.bmob.io
 {
     public class BmobQuery
     {
-        // Returned by BmobUnity.Sql; carries nothing here.
-        public interface ISql { }
-
         internal readonly Dictionary<string, JsonElement> where = new Dictionary<string, JsonElement>();
         internal string order;
         internal int limit = -1;

@@ -72,7 +72,7 @@ namespace cn.bmob.api
         }
 
         // Only the two count statements DataManager sends are understood.
-        public BmobQuery.ISql Sql<T>(string sql, List<object> parameters, BmobCallback<QueryCallbackData<T>> callback)
+        public void Sql<T>(string sql, List<object> parameters, BmobCallback<QueryCallbackData<T>> callback)
         {
             Match all = Regex.Match(sql, @"^\s*select\s+count\(\s*[\w*]+\s*\)\s+from\s+(\w+)\s*$", RegexOptions.IgnoreCase);
             Match above = Regex.Match(sql, @"^\s*select\s+count\(\s*[\w*]+\s*\)\s+from\s+(\w+)(\s+order\s+by\s+\S+)?\s+where\s+(\w+)\s*>\s*(-?\d+(\.\d+)?)\s*$", RegexOptions.IgnoreCase);
@@ -82,13 +82,10 @@ namespace cn.bmob.api
             else
             {
                 callback(null, new BmobException("unsupported statement: " + sql));
-                return new Statement();
+                return;
             }
             callback(new QueryCallbackData<T> { results = new List<T>(), count = n }, null);
-            return new Statement();
         }
-
-        class Statement : BmobQuery.ISql { }
 
         List<Row> Rows(string tableName)
         {
