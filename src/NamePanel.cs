@@ -34,15 +34,15 @@ public class NamePanel : MonoBehaviour {
         // The typed name becomes the player ID used as the scoreboard key, so renaming starts a
         // new row rather than updating the old one.
         PlayerPrefs.SetString("playerID",nameText.text);
-        // The panel is disabled only after the 0.3 s shrink ends; the scale stays at zero, so
+        // The panel is disabled only after the shrink ends; the scale stays at zero, so
         // reopening needs it reset.
-        transform.DOScale(Vector3.zero,0.3f).onComplete=delegate {
+        transform.DOScale(Vector3.zero,Menu.animTime).onComplete=delegate {
             menu.CallBillboardPanel();
             gameObject.SetActive(false);
         };
     }
     void OnCancelClick() {
-        transform.DOScale(Vector3.zero, 0.3f).onComplete = delegate {
+        transform.DOScale(Vector3.zero, Menu.animTime).onComplete = delegate {
             menu.CallBillboardPanel();
             gameObject.SetActive(false);
         };
