@@ -74,8 +74,8 @@ public class Bg : MonoBehaviour
 
     private void Update()
     {
-        // Before the first respawn, speed is 0, so the bubbles stay still for the first 0 seconds,
-        // after which they reinitialize on the next frame.
+        // Speed and time start at 0, so the first frame moves nothing and reinitializes both
+        // bubbles.
         coment_0.Translate(coment_0.up * Time.deltaTime * speed_0, Space.World);
         coment_1.Translate(coment_1.up * Time.deltaTime * speed_1, Space.World);
         timer_0 += Time.deltaTime;
